@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LoadingAnim : MonoBehaviour {
+
+	public string[] texts;
+	public float delta = 0.5f;
+	private float nextTime;
+	private int i;
+	private Text txt;
+
+	// Use this for initialization
+	void Awake()
+	{
+		txt = GetComponent<Text>();
+		txt.text = texts[i];
+		// Unscaled time keeps captions cycling even while timeScale is zero.
+		nextTime = Time.unscaledTime + delta;
+	}
+	// Update is called once per frame
+	void Update () {
+		if (nextTime < Time.unscaledTime) {
+			// Wraps back to the first caption after the last.
+			i = ++i % texts.Length;
+			txt.text = texts[i];
+			nextTime = Time.unscaledTime + delta;
+		}
+	}
+}
