@@ -69,7 +69,7 @@ public class aiChaser : MonoBehaviour {
             if (health > 0) {
                 health = value;
                 if (health > healthMax) health = healthMax;
-                healthBar.fillAmount = health/healthMax;
+                if (healthBar) healthBar.fillAmount = health/healthMax;
                 if (health <= 0) {
                     Death();
                 }
@@ -90,7 +90,7 @@ public class aiChaser : MonoBehaviour {
         get { return condition; }
         set {
             condition = value;
-            animator.Play(condition);
+            if (animator) animator.Play(condition);
         }
     }
 
@@ -148,7 +148,7 @@ public class aiChaser : MonoBehaviour {
     void Update() {
         // Every 30th rendered frame the model is snapped back onto the root, undoing drift from
         // root-motion animation.
-        if (Time.renderedFrameCount%30 == 0) {
+        if (Time.renderedFrameCount%30 == 0 && model) {
             model.transform.localPosition = Vector3.zero;
             model.transform.localEulerAngles=Vector3.zero;
         }
@@ -252,24 +252,27 @@ public class aiChaser : MonoBehaviour {
         // Disabling the script stops Update, so no more movement or despawn checks; the object is
         // removed after 10 seconds.
         enabled = false;
-        GameObject deathPart = Instantiate(deathParticles, transform.position + Vector3.up * 0.5f, Quaternion.identity);
-        deathPart.transform.localScale = Vector3.one * 2f;
-        Quaternion newRot;
-        newRot = new Quaternion();
-        newRot.eulerAngles = new Vector3(-90, 0, 0);
-        GameObject deathPart2 = Instantiate(deathParticles2, transform.position, newRot);
-        var scr = model.GetComponent<MyScream>();
+        // A chaser added to a cop car at run time has no particles, model or health bar.
+        if (deathParticles) {
+            GameObject deathPart = Instantiate(deathParticles, transform.position + Vector3.up * 0.5f, Quaternion.identity);
+            deathPart.transform.localScale = Vector3.one * 2f;
+            Quaternion newRot;
+            newRot = new Quaternion();
+            newRot.eulerAngles = new Vector3(-90, 0, 0);
+            GameObject deathPart2 = Instantiate(deathParticles2, transform.position, newRot);
+            Destroy(deathPart, 1f);
+            Destroy(deathPart2, 10f);
+        }
+        var scr = model ? model.GetComponent<MyScream>() : null;
         if (scr) {
             int rnd = Random.Range(0, scr.screams.Length);
             SoundSrc.Instance.PlaySound(scr.screams[rnd]);
         }
-        Destroy(deathPart, 1f);
-        Destroy(deathPart2, 10f);
         enabled = false;
         foreach (var col in GetComponents<Collider>()) {
             col.enabled = false;
         }
-        healthBar.transform.parent.gameObject.SetActive(false);
+        if (healthBar) healthBar.transform.parent.gameObject.SetActive(false);
         Destroy(gameObject, 10);
     }
 }

@@ -75,7 +75,7 @@ public class menuController : MonoBehaviour {
         bool success = shopManager.Instance.Buy(ch.skipPrice);
         if (success) {
             // Only one skip is allowed: all skip buttons are disabled after a purchase.
-            PlayerPrefs.SetInt("skipChallenge", challengeNumber);
+            PlayerPrefs.SetInt("skipChallenge", ch.index);
             for (int i = 0; i < challengesPanels.Length; i++) {
                 challengesPanels[i].skipButton.enabled = false;
                 if (i != challengeNumber) {

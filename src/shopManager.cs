@@ -252,6 +252,7 @@ public class shopManager : MonoBehaviour
         }
 
         topScore = PlayerPrefs.GetInt("topScore");
+        topScoreText.text = topScore.ToString();
         for (int i = 0; i < boughtModels.Length; i++)
         {
             boughtModels[i] = PlayerPrefs.GetInt("boughtModel_" + i.ToString()) == 0 ? false : true;

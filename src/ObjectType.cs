@@ -1,0 +1,6 @@
+public enum ObjectType {
+    Building,
+    Object,
+    SolidObject,
+    Car
+}
