@@ -285,7 +285,7 @@ public static class Scenes {
         Add<GenerationBlock>(block, g => {
             g.carPrefab = car;
             g.spawnPoints = new Transform[4];
-            for (int i = 0; i < 4; i++) g.spawnPoints[i] = Go("Lane" + i, block, at: new Vector3(i * 8, 0, -40)).transform;
+            for (int i = 0; i < 4; i++) g.spawnPoints[i] = Go("Lane" + i, block, at: new Vector3(i * 40, 0, -40)).transform;
         });
 
         var patrol = Go("PatrolCar", tag: "car", at: new Vector3(33, 0, -33));
