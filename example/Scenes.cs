@@ -88,7 +88,7 @@ public static class Scenes {
 
         var wndChal = Go("wndChal", canvas, active: false);
         var wndShop1 = Go("wndShop1", canvas, active: false);
-        var price = Go("Price", wndShop1);
+        var price = Go("Price", canvas);
         Txt("PriceText", price);
         var buyText = Txt("BuyText", wndShop1, "SELECT");
         var noMoney = Go("wndNoMoney", wndShop1, active: false);

@@ -60,7 +60,8 @@ public class aiPasiveCar : MonoBehaviour {
                 if (dist < GameController.Instance.levelStats.policeChaseDistance) {
                     // Adding aiChaser and clearing coroutines ends the despawn check, so a chasing
                     // cop is never culled by distance.
-                    // The added chaser has no inspector values; it chases within the distance that started the chase.
+                    // The added chaser has no inspector values: it chases within the distance that
+                    // started the chase.
                     float chaseDistance = GameController.Instance.levelStats.policeChaseDistance;
                     gameObject.AddComponent<aiChaser>().sqrDistanceMax = chaseDistance * chaseDistance;
                     carBuild.health = 5000;

@@ -81,7 +81,6 @@ public class MenuJobs : GameTest {
         Load(0);
         Frames(1);
         var shop = Find<shopManager>();
-        shop.wndShop1.SetActive(true);
         shop._EnterInShop();
         shop._ChangeSelected(-1);
         Assert.True(shop.models[2].activeSelf);

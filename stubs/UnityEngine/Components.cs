@@ -13,7 +13,6 @@ namespace UnityEngine {
         public void SetFloat(string name, float value) => values[name] = value;
         public void SetBool(string name, bool value) => values[name] = value;
         public void SetTrigger(string name) => values[name] = true;
-        public bool GetBool(string name) => values.TryGetValue(name, out var v) && (bool)v;
     }
 
     public class AudioClip : Object { }

@@ -18,7 +18,6 @@ namespace UnityEngine {
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object =>
             Engine.Instantiate(original as GameObject, false, Vector3.zero, Quaternion.identity) as T;
