@@ -186,7 +186,8 @@ public static class Scenes {
         Add<heliBullet>(rocket);
         var ruin = Asset("Ruin");
 
-        // The player comes first, so that GameController's Start (the tutorial pause) runs after its Start.
+        // The player is made before the GameController, so that the tutorial pause in GameController.Start
+        // comes after playerController.Start, which clears any pause.
         var canvas = Go("Canvas");
         var wndGame = Go("wndGame", canvas);
         var score = Txt("Score", wndGame, "0");
