@@ -50,7 +50,7 @@ namespace UnityEngine {
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         // In the scene: not destroyed and not part of a prefab held as an asset.
-        internal bool inScene => !destroyed && !(transform.parent is null ? asset : !transform.parent.gameObject.inScene);
+        internal bool inScene => !destroyed && (transform.parent is null ? !asset : transform.parent.gameObject.inScene);
 
         public void SetActive(bool value) {
             if (active == value) return;
