@@ -37,6 +37,7 @@ public class CarMove : MonoBehaviour
 		{
 			WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
 		}
+		agent.SetDestination(WpCur.transform.position);
 		if (tries > 80)
 		{
 			Debug.Log("ATATA!");

@@ -102,10 +102,13 @@ public class aiPasiveCar : MonoBehaviour {
     void OnCollisionEnter(Collision col) {
         if (col.collider.CompareTag("car")) {
             // A crash within 2 seconds of spawning is treated as a spawn overlap and the car is
-            // simply removed.
+            // simply removed, freeing its generator slot.
             if (Time.time > spawnTime + 2f) {
                 carBuild.Damage(10000);
             } else {
+                if (generator != null) {
+                    generator.spawnedCars--;
+                }
                 Destroy(gameObject);
             }
         } else if (inChase && col.collider.CompareTag("building")) {

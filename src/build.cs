@@ -68,7 +68,7 @@ public class build : MonoBehaviour {
                     if (forceAmount <= 0)
                         isDown = !isDown;
                 }
-                transform.rotation = Quaternion.Lerp(startScale, Quaternion.EulerAngles(new Vector3(transform.eulerAngles.x, startScale.eulerAngles.y + 0.1f, transform.eulerAngles.z)), forceAmount);
+                transform.rotation = Quaternion.Lerp(startScale, Quaternion.Euler(new Vector3(transform.eulerAngles.x, startScale.eulerAngles.y + 0.1f, transform.eulerAngles.z)), forceAmount);
             } else {
                 Destroy(gameObject);
             }

@@ -76,7 +76,7 @@ public class playerController : MonoBehaviour
                         if (challenge.index != GameController.Instance.levelStats.boughtChallenge && challenge.noDamage)
                         {
                             var tc = challenge.neededTime <= lastDamage - stats.time;
-                            var dc = challenge.neededDistance <= lastDamageDistance - stats.distance;
+                            var dc = challenge.neededDistance <= stats.distance - lastDamageDistance;
 
                             if (tc && dc)
                                 challenge.isCompleted = true;
@@ -254,7 +254,7 @@ public class playerController : MonoBehaviour
             if (attakers.Count != 0 && item.TargetAttack == null)
                 item.TargetAttack = attakers.RandomItem();
         }
-        Health -= Time.fixedDeltaTime * healthDecreceRate;
+        Health -= Time.deltaTime * healthDecreceRate;
         // This runs every 20th frame because UpdateGUI searches the scene for every object tagged
         // Chick.
         if (Time.renderedFrameCount % (20) == 0)
@@ -272,7 +272,7 @@ public class playerController : MonoBehaviour
             runDirection = Vector3.zero;
         // The constant downward 5 keeps the controller pressed against the ground, so
         // cc.isGrounded, which Jump requires, reports contact after each Move.
-        moveDirection = runDirection + jumpDirection - transform.up * 5;
+        moveDirection = runDirection + jumpDirection + bounceDirection * Mathf.Clamp01(bounceWeight) - transform.up * 5;
         GameController.Instance.levelStats.distance += runDirection.magnitude * Time.deltaTime / 3.1f;
         Move();
 

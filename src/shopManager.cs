@@ -248,7 +248,7 @@ public class shopManager : MonoBehaviour
 
         if (idModelSelected == 0)
         {
-            idModel = 0;
+            idModel = PlayerPrefs.GetInt("idModel");
         }
 
         topScore = PlayerPrefs.GetInt("topScore");

@@ -39,14 +39,24 @@ public class GameJobs : GameTest {
         Assert.True(pl.transform.position.y > 0.5f);
         Frames(60);
         Assert.Equal(0, pl.transform.position.y);
-        Assert.Equal(100 - 251 * 0.02f, pl.Health, 2);
+        Assert.Equal(100 - 251 / 60f, pl.Health, 2);
         Assert.Equal("Flock size : 0 vampire's\nDistance : 1 meters", pl.txtPauseInfo.text);
 
-        // The health icon beats faster as health falls: at half health it swells 5 times a second.
+        // The health icon beats faster as health falls: at half health it swells 5 times a second,
+        // so 0.1 s from the bottom of a beat it is halfway up.
         var heart = Obj("Heart").transform;
         pl.Health = 50;
+        for (int i = 0; i < 30 && heart.localScale.x > 1; i++) Frames(1);
         Frames(6);
         Assert.InRange(heart.localScale.x, 1.08f, 1.12f);
+
+        // A bounce off a wall ahead, at force 2, pushes back twice the run and fades over 1 s.
+        pl.MoveAndRotate(0, 10);
+        Frames(60);
+        var at = pl.transform.position;
+        pl.Bounce(new ContactPoint { normal = -pl.transform.forward }, 2);
+        Frames(60);
+        Assert.True((pl.transform.position - at).magnitude < 0.2f);
     }
 
     [Fact]
@@ -116,7 +126,7 @@ public class GameJobs : GameTest {
             before = pl.Health;
             Frames(1);
         }
-        Assert.Equal(before - 5 - 0.02f, pl.Health, 3);
+        Assert.Equal(before - 5 - 1 / 60f, pl.Health, 3);
         Assert.True(UIController.Instance.damageScreen.activeSelf);
 
         pl.Egg = 0;
@@ -141,7 +151,10 @@ public class GameJobs : GameTest {
         Assert.Equal(1, Count("Ruin(Clone)"));
         Assert.Equal(3, gc.chasersList.Count);
         Assert.Equal("crash", gc.soundSouce.lastPlayed.name);
-        Seconds(1);
+        // It wobbles by a tenth of a degree as it sinks.
+        float wobble = 0;
+        for (int i = 0; i < 60; i++, Frames(1)) wobble = System.Math.Max(wobble, b.transform.eulerAngles.y);
+        Assert.InRange(wobble, 0.05f, 0.11f);
         Assert.InRange(b.transform.position.y, -16, -14);
         Seconds(6);
         Assert.True(b == null);

@@ -101,6 +101,9 @@ public class MenuJobs : GameTest {
 
         var pl = Game();
         Assert.Equal(new[] { false, true, false }, pl.playerModel.Select(m => m.gameObject.activeSelf));
+        Load(0);
+        Frames(1);
+        Assert.True(Find<shopManager>().models[1].activeSelf);
     }
 
     [Fact]

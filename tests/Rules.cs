@@ -15,6 +15,17 @@ public class Rules : GameTest {
         Assert.True(new Challenge { neededDistance = 99, neededTime = 60 }.IsCompleted(stats));
         Assert.False(new Challenge { neededDistance = 100, neededTime = 60 }.IsCompleted(stats));
         Assert.False(new Challenge { neededDistance = 99, neededTime = 62 }.IsCompleted(stats));
+
+        // Health marks a no-damage challenge when a hit ends a long enough run without hits.
+        var pl = Game();
+        pl.healthDecreceRate = 0;
+        var noHits = new Challenge { noDamage = true, neededDistance = 1 };
+        GameController.Instance.selectedChallenges.Add(noHits);
+        pl.Health -= 1;
+        pl.MoveAndRotate(0, 10);
+        Seconds(3);
+        pl.Health -= 1;
+        Assert.True(noHits.isCompleted);
     }
 
     [Fact]
@@ -203,6 +214,8 @@ public class Rules : GameTest {
         cars[1].transform.position = cars[0].transform.position;
         Frames(2);
         Assert.True(cars[0] == null && cars[1] == null);
+        Frames(2);
+        Assert.Equal(2, Object.FindObjectsOfType<aiPasiveCar>().Length);
 
         Game();
         Seconds(2.1f);
