@@ -6,14 +6,14 @@ public class LoadingAnim : MonoBehaviour {
 	public string[] texts;
 	public float delta = 0.5f;
 	private float nextTime;
-	private int i;
+	private int current;
 	private Text txt;
 
 	// Use this for initialization
 	void Awake()
 	{
 		txt = GetComponent<Text>();
-		txt.text = texts[i];
+		txt.text = texts[current];
 		// Unscaled time keeps captions cycling even while timeScale is zero.
 		nextTime = Time.unscaledTime + delta;
 	}
@@ -21,8 +21,8 @@ public class LoadingAnim : MonoBehaviour {
 	void Update () {
 		if (nextTime < Time.unscaledTime) {
 			// Wraps back to the first caption after the last.
-			i = ++i % texts.Length;
-			txt.text = texts[i];
+			current = (current + 1) % texts.Length;
+			txt.text = texts[current];
 			nextTime = Time.unscaledTime + delta;
 		}
 	}

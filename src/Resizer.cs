@@ -3,25 +3,25 @@ using UnityEngine;
 public class Resizer : MonoBehaviour {
 
 	public GameObject[] btn;
-	private Vector3[] vbtn;
+	private Vector3[] startPositions;
 
 	public float w = 4f;
 	public float h = 3f;
-	private float k = 1f;
+	private float designAspect = 1f;
 
-	private float cw, ch, ck;
+	private float screenWidth, screenHeight, screenAspect;
 
 	public void ResizeGUI()
 	{
-		k = w / h;
-		cw = Screen.width;
-		ch = Screen.height;
-		ck = cw / ch;
+		designAspect = w / h;
+		screenWidth = Screen.width;
+		screenHeight = Screen.height;
+		screenAspect = screenWidth / screenHeight;
 		for (int i = 0; i < btn.Length; i++)
 		{
 			// Only x scales, by actual over design aspect: 16:9 on a 4:3 design multiplies x by
 			// 1.33.
-			btn[i].transform.position = new Vector3(vbtn[i].x * ck / k, vbtn[i].y, vbtn[i].z);
+			btn[i].transform.position = new Vector3(startPositions[i].x * screenAspect / designAspect, startPositions[i].y, startPositions[i].z);
 		}
 	}
 	
@@ -29,10 +29,10 @@ public class Resizer : MonoBehaviour {
 	// Use this for initialization
 	public void Awake () {
 		// Originals are captured once, so repeated resizes don't compound.
-		vbtn = new Vector3[btn.Length];
+		startPositions = new Vector3[btn.Length];
 		for (int i = 0; i < btn.Length; i++)
 		{
-			vbtn[i] = btn[i].transform.position;
+			startPositions[i] = btn[i].transform.position;
 		}
 		ResizeGUI();
 	}

@@ -4,29 +4,28 @@ public class ShowHide : MonoBehaviour {
 
 	public GameObject[] menu;
 	public GameObject[] btns;
-	private bool b;
-	private int i;
+	private bool isMenuOpen;
 
 	// Update is called once per frame
 	void Update () {
 		// Buttons show only while some menu entry is active; an empty or all-null menu hides them.
-		b = false;
-		foreach(GameObject b1 in menu)
+		isMenuOpen = false;
+		foreach(GameObject entry in menu)
 		{
-			if(b1 != null && b1.activeSelf == true)
+			if(entry != null && entry.activeSelf)
 			{
-				b = true;
+				isMenuOpen = true;
 			}
 		}
-		foreach(GameObject b1 in btns)
+		foreach(GameObject button in btns)
 		{
-			if(b == false)
+			if(!isMenuOpen)
 			{
-				b1.SetActive(false);
+				button.SetActive(false);
 			}
 			else
 			{
-				b1.SetActive(true);
+				button.SetActive(true);
 			}
 		}
 	}

@@ -18,7 +18,7 @@ public class build : MonoBehaviour {
     private bool isDown;
     private float forceAmount;
     private float forceFactor;
-    private Quaternion startScale;
+    private Quaternion startRotation;
 
     public bool haveCoin;
     public Transform coinPos;
@@ -44,7 +44,7 @@ public class build : MonoBehaviour {
         }
         // Sinking building is removed after falling below y = -100.
         height = -100;
-        startScale = transform.rotation;
+        startRotation = transform.rotation;
         rb = GetComponent<Rigidbody>();
     }
 
@@ -68,7 +68,7 @@ public class build : MonoBehaviour {
                     if (forceAmount <= 0)
                         isDown = !isDown;
                 }
-                transform.rotation = Quaternion.Lerp(startScale, Quaternion.Euler(new Vector3(transform.eulerAngles.x, startScale.eulerAngles.y + 0.1f, transform.eulerAngles.z)), forceAmount);
+                transform.rotation = Quaternion.Lerp(startRotation, Quaternion.Euler(new Vector3(transform.eulerAngles.x, startRotation.eulerAngles.y + 0.1f, transform.eulerAngles.z)), forceAmount);
             } else {
                 Destroy(gameObject);
             }
