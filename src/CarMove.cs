@@ -27,7 +27,7 @@ public class CarMove : MonoBehaviour
 		model.transform.localPosition = Vector3.down;
 
 		Wp = GameObject.FindGameObjectsWithTag("WP");
-		WpCur = Wp[Random.Range(0,Wp.Length)].gameObject;
+		WpCur = Wp[Random.Range(0,Wp.Length)];
 		var tries = 0;
 		// First waypoint should lie 1 to 10 units away (squared 1 to 100); after 100 redraws the
 		// last pick is kept.
@@ -35,7 +35,7 @@ public class CarMove : MonoBehaviour
 				(WpCur.transform.position - transform.position).sqrMagnitude >
 				100) && tries++ < 100)
 		{
-			WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
+			WpCur = Wp[Random.Range(0, Wp.Length)];
 		}
 		agent.SetDestination(WpCur.transform.position);
 		if (tries > 80)
@@ -59,11 +59,11 @@ public class CarMove : MonoBehaviour
 				if(agent.remainingDistance < 5)
 				{
 					PrevWp = WpCur;
-					WpCur = Wp[Random.Range(0,Wp.Length)].gameObject;
+					WpCur = Wp[Random.Range(0,Wp.Length)];
 					// Needs at least two WP objects, otherwise this loop never ends.
 					while(PrevWp == WpCur)
 					{
-						WpCur = Wp[Random.Range(0,Wp.Length)].gameObject;
+						WpCur = Wp[Random.Range(0,Wp.Length)];
 					}
 					agent.SetDestination(WpCur.transform.position);
 				}

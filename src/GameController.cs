@@ -193,7 +193,7 @@ public class GameController : MonoBehaviour {
   }
 
   public void CompleteChallenge(int index) {
-    if (!(selectedChallenges[index].isAlreadyChecked)) {
+    if (!selectedChallenges[index].isAlreadyChecked) {
       selectedChallenges[index].isAlreadyChecked = true;
       Money += selectedChallenges[index].completeReward;
       UIController.Instance.Lose();
@@ -226,7 +226,7 @@ public class GameController : MonoBehaviour {
     // not enough remain.
     for (int l = 0; l < 10 && selectedChallenges.Count<3; l++) {
       for (int i = 0; i < challenges.Length && selectedChallenges.Count<3; i++) {
-        if (!(challenges[i].isAlreadyCompleted))
+        if (!challenges[i].isAlreadyCompleted)
           {
           if (challenges[i].difficulty == l)
             selectedChallenges.Add(challenges[i]);

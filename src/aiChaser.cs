@@ -137,10 +137,10 @@ public class aiChaser : MonoBehaviour {
         agent.SetDestination(player.transform.position);
 
         // Two out of three chasers fight (0 of 0..2 means wander).
-        wantFight = Random.Range(0, 3) == 0 ? false : true;
+        wantFight = Random.Range(0, 3) != 0;
         if (!wantFight) {
             Wp = GameObject.FindGameObjectsWithTag("SpawnPoint");
-            WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
+            WpCur = Wp[Random.Range(0, Wp.Length)];
             agent.SetDestination(WpCur.transform.position);
         }
     }
@@ -202,10 +202,10 @@ public class aiChaser : MonoBehaviour {
         } else {
             if (agent.remainingDistance <5) {
                 PrevWp = WpCur;
-                WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
+                WpCur = Wp[Random.Range(0, Wp.Length)];
                 // Needs at least two distinct spawn points, otherwise this loop never ends.
                 while (PrevWp==WpCur) {
-                    WpCur = Wp[Random.Range(0, Wp.Length)].gameObject;
+                    WpCur = Wp[Random.Range(0, Wp.Length)];
                 }
                 agent.SetDestination(WpCur.transform.position);
             }
@@ -256,8 +256,7 @@ public class aiChaser : MonoBehaviour {
         if (deathParticles) {
             GameObject deathPart = Instantiate(deathParticles, transform.position + Vector3.up * 0.5f, Quaternion.identity);
             deathPart.transform.localScale = Vector3.one * 2f;
-            Quaternion newRot;
-            newRot = new Quaternion();
+            Quaternion newRot = new Quaternion();
             newRot.eulerAngles = new Vector3(-90, 0, 0);
             GameObject deathPart2 = Instantiate(deathParticles2, transform.position, newRot);
             Destroy(deathPart, 1f);
@@ -268,7 +267,6 @@ public class aiChaser : MonoBehaviour {
             int rnd = Random.Range(0, scr.screams.Length);
             SoundSrc.Instance.PlaySound(scr.screams[rnd]);
         }
-        enabled = false;
         foreach (var col in GetComponents<Collider>()) {
             col.enabled = false;
         }

@@ -96,7 +96,7 @@ public class build : MonoBehaviour {
                 case ObjectType.Building:
                     GameController.Instance.levelStats.buildings++;
                     GetComponent<BoxCollider>().enabled = false;
-                    GameObject b = Instantiate(buildCrashed, transform.position, transform.rotation);
+                    Instantiate(buildCrashed, transform.position, transform.rotation);
                     part = Instantiate(crashPart, transform.position, transform.rotation);
                     Destroy(part, 3);
                     break;

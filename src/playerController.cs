@@ -240,7 +240,7 @@ public class playerController : MonoBehaviour
         float itemValue4 = !PlayerPrefs.HasKey("ItemValue4") ? 15 : PlayerPrefs.GetFloat("ItemValue4");
         // ItemValue4 is the number of seconds to fill the egg bar. The default 15 gives 100 / 15 ≈
         // 6.67 per second.
-        eggSpeedFiling = eggMax / (itemValue4);
+        eggSpeedFiling = eggMax / itemValue4;
         #endregion
     }
 
@@ -257,10 +257,10 @@ public class playerController : MonoBehaviour
         Health -= Time.deltaTime * healthDecreceRate;
         // This runs every 20th frame because UpdateGUI searches the scene for every object tagged
         // Chick.
-        if (Time.renderedFrameCount % (20) == 0)
+        if (Time.renderedFrameCount % 20 == 0)
             UpdateGUI();
 
-        RegenerateEgg(UnityEngine.Time.deltaTime * eggSpeedFiling);
+        RegenerateEgg(Time.deltaTime * eggSpeedFiling);
         totalTime += Time.deltaTime;
         rotate = Mathf.Lerp(rotate, rotTo, 10 * Time.deltaTime);
 
@@ -343,7 +343,7 @@ public class playerController : MonoBehaviour
             Egg = 0;
             Quaternion rotation = new Quaternion();
             rotation.eulerAngles = new Vector3(-90, 0, 0);
-            GameObject egg = Instantiate(eggPrefab, transform.position + Vector3.up * 0.15f + transform.forward * (-0.25f), rotation);
+            Instantiate(eggPrefab, transform.position + Vector3.up * 0.15f + transform.forward * (-0.25f), rotation);
             summonSound.Play();
         }
     }

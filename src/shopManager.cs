@@ -20,8 +20,8 @@ public class shopManager : MonoBehaviour
     }
 
     [Header("---==UI==---")]
-    public UnityEngine.UI.Text[] moneyTexts;
-    public UnityEngine.UI.Text topScoreText;
+    public Text[] moneyTexts;
+    public Text topScoreText;
 
     static shopManager instance;
 
@@ -52,7 +52,7 @@ public class shopManager : MonoBehaviour
     public GameObject wndChal, wndShop1, wndShop2;
     public int[] modelsPrice;
 
-    public UnityEngine.UI.Text btnBuyText;
+    public Text btnBuyText;
     public GameObject CheatButton1;
     public GameObject CheatButton2;
 
@@ -111,7 +111,7 @@ public class shopManager : MonoBehaviour
     void Update()
     {
         // The refresh runs every 10th frame and rewrites the ItemValue keys each time.
-        if (Time.renderedFrameCount % (10) == 0)
+        if (Time.renderedFrameCount % 10 == 0)
             UpdateShopGUI();
     }
 
@@ -139,9 +139,9 @@ public class shopManager : MonoBehaviour
     {
         // Cost grows linearly with level: an itemCost of 50 at level 2 costs 50 × 3 = 150. The
         // check uses the float cost, while the deduction uses the rounded one.
-        if ((itemCost[id] * (itemLevel[id] + 1)) <= Money)
+        if (itemCost[id] * (itemLevel[id] + 1) <= Money)
         {
-            Money -= (Mathf.RoundToInt((itemCost[id] * (itemLevel[id] + 1))));
+            Money -= Mathf.RoundToInt(itemCost[id] * (itemLevel[id] + 1));
             itemLevel[id]++;
             PlayerPrefs.SetInt("ItemLevel" + id, itemLevel[id]);
             GBNHZshow.Instance.Show("upgrade");
@@ -178,7 +178,7 @@ public class shopManager : MonoBehaviour
         else
         {
             price.SetActive(true);
-            price.GetComponentInChildren<UnityEngine.UI.Text>().text = modelsPrice[idModelSelected].ToString();
+            price.GetComponentInChildren<Text>().text = modelsPrice[idModelSelected].ToString();
         }
 
         if (boughtModels[idModelSelected])
@@ -255,7 +255,7 @@ public class shopManager : MonoBehaviour
         topScoreText.text = topScore.ToString();
         for (int i = 0; i < boughtModels.Length; i++)
         {
-            boughtModels[i] = PlayerPrefs.GetInt("boughtModel_" + i.ToString()) == 0 ? false : true;
+            boughtModels[i] = PlayerPrefs.GetInt("boughtModel_" + i.ToString()) != 0;
             // Model 0 always counts as owned, whatever is saved.
             if (i == 0)
                 boughtModels[i] = true;
@@ -286,18 +286,18 @@ public class shopManager : MonoBehaviour
                     break;
 
                 case 1:
-                    valueItem[i] = 2 + 1 * itemLevel[i];
+                    valueItem[i] = 2 + itemLevel[i];
                     break;
                 case 2:
-                    valueItem[i] = 2 + itemLevel[i] * (0.5f);
+                    valueItem[i] = 2 + itemLevel[i] * 0.5f;
                     break;
                 case 3:
-                    valueItem[i] = 5 - 1 * itemLevel[i];
+                    valueItem[i] = 5 - itemLevel[i];
                     break;
                 case 4:
                     // Each level takes 1.5 s off the egg fill time, e.g. level 2 gives 15 - 3 = 12
                     // s.
-                    valueItem[i] = 15 - (1.5f) * itemLevel[i];
+                    valueItem[i] = 15 - 1.5f * itemLevel[i];
                     break;
             }
             // playerController reads these ItemValue keys in its Start, so a run uses whatever the
