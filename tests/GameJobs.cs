@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
-// Jobs 10 to 21 of shared/JOBS.md: the game, level 1.
+// What a player does in the game, level 1.
 public class GameJobs : GameTest {
     [Fact]
     public void TheFirstRunPausesOnceForTheTutorialAndShowsTheBalance() {

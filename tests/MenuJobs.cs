@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 9 of shared/JOBS.md: the menu, level 0.
+// What a player does in the menu, level 0.
 public class MenuJobs : GameTest {
     [Fact]
     public void LoadingCyclesCaptionsUntilTheAdsLoadThenTheMenuShows() {
