@@ -46,7 +46,6 @@ namespace UnityEngine {
         }
 
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         // In the scene: not destroyed and not part of a prefab held as an asset.
